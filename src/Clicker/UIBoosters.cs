@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Clicker
+{
+    public class UIBoosters : UIBase
+    {
+    }
+}

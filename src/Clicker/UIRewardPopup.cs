@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Clicker
+{
+    public class UIRewardPopup : UIBase
+    {
+    }
+}
