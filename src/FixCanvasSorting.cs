@@ -3,7 +3,7 @@
  * its own sorting order.
  */
 using UnityEngine;
-using Clicker.Core;
+using static Clicker.Core;
 
 public class FixCanvasSorting : MonoBehaviour {
 

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using Clicker.Core;
 using System.Collections.Generic;
 
 [ExecuteInEditMode]

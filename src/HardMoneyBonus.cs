@@ -3,7 +3,6 @@
  * a curve.
  */
 using UnityEngine;
-using Clicker.Core;
 
 public class HardMoneyBonus : MonoBehaviour {
 

@@ -45,11 +45,11 @@ public class PoolController : MonoBehaviour {
 		}
 	}
 
-	public T Get<T>(Transform parent) where T : MonoBehaviour {
+	public T Get<T>(Transform parent = null) where T : MonoBehaviour {
 		return Get(parent).GetComponent<T>();
 	}
 
-	public GameObject Get(Transform parent) {
+	public GameObject Get(Transform parent = null) {
 		GameObject go = null;
 
 		// The loop keeps overwriting go, so the last free slot wins: with slots 0 and 2 free, slot

@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine;
 using System.IO;
 using Clicker;
-using Clicker.Core;
+using static Clicker.Core;
 
 public class ResetProcess : MonoBehaviour {
 

@@ -283,7 +283,7 @@ namespace Clicker
 
                 Core.Player.AddMoney(MoneyType.Soft, incomePerSecond);
 
-                ClickBpnusUI.Show(incomePerSecond.FormatMoney(), false,
+                ClickBpnusUI.Show(NUtils.FormatMoney(incomePerSecond), false,
                                     t.position + Vector3.up * sr.bounds.extents.y * baseScale);
                 
                 anim.Stop();

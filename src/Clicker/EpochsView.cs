@@ -58,7 +58,7 @@ namespace Clicker
 
 		private List<int> creaturesInBox = new List<int>();
 
-		public CreatureView SpawnCreature(CreatureController creatureController, Vector3 position, bool inBox)
+		public CreatureView SpawnCreature(CreatureController creatureController, Vector3 position, bool inBox = false)
 		{
             position.z = 0f;
 

@@ -40,6 +40,9 @@ namespace Clicker
 
         }
 
+        [JsonConstructor]
+        private PlanetSave() { }
+
         public void RemoveBoxCreature(int id)
         {
             if ( creaturesInBox != null)

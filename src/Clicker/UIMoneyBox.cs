@@ -22,7 +22,7 @@ namespace Clicker {
 		private void onClickTakeX2() {
 			if(Core.Ads.IsVideoReady(Mediation.AdsPlacement.money_box)) {
 				takeX2Btn.interactable = false;
-				Core.Ads.ShowRewarded(onShown, Mediation.AdsPlacement.money_box);
+				Core.Ads.ShowRewarded(onShown, Mediation.AdsPlacement.money_box, "money_box");
 			}
 		}
 

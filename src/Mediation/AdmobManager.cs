@@ -1,6 +1,6 @@
 using System;
 using Clicker;
-using Clicker.Core;
+using static Clicker.Core;
 using GoogleMobileAds.Api;
 using UnityEngine;
 
@@ -199,7 +199,7 @@ namespace Mediation
         }
         
         
-        public void HandleRewardBasedVideoRewarded(object sender,Reward args)
+        public void HandleRewardBasedVideoRewarded(object sender, GoogleMobileAds.Api.Reward args)
         {
             _videoCompleted = true;
         }

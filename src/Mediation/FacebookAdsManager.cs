@@ -11,7 +11,7 @@ using UnityEngine;
 using AudienceNetwork;
 using System;
 using Clicker;
-using Clicker.Core;
+using static Clicker.Core;
 
 namespace Mediation
 {

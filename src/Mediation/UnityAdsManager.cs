@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using System;
 using Clicker;
-using Clicker.Core;
+using static Clicker.Core;
 
 namespace Mediation
 {

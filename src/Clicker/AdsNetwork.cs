@@ -1,0 +1,9 @@
+namespace Clicker
+{
+    public enum AdsNetwork
+    {
+        unity,
+        admob,
+        facebook
+    }
+}

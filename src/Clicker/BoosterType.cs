@@ -1,0 +1,10 @@
+namespace Clicker
+{
+    public enum BoosterType
+    {
+        Income,
+        IncomeX4,
+        BubbleTime,
+        CreaturesDiscount
+    }
+}

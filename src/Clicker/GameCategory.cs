@@ -1,0 +1,10 @@
+namespace Clicker
+{
+    public enum GameCategory
+    {
+        empty,
+        booster,
+        monster,
+        planet
+    }
+}

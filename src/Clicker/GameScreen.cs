@@ -1,0 +1,14 @@
+namespace Clicker
+{
+    public enum GameScreen
+    {
+        empty,
+        game,
+        boosters,
+        map,
+        monsters,
+        collection,
+        missions,
+        vip
+    }
+}

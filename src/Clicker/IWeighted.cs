@@ -1,0 +1,9 @@
+namespace Clicker
+{
+    public interface IWeighted
+    {
+        int GetWeight();
+
+        int ReverseWeight { get; set; }
+    }
+}

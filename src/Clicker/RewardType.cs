@@ -1,0 +1,14 @@
+namespace Clicker
+{
+    public enum RewardType
+    {
+        MoneyHard,
+        MoneySoft,
+        NoAds,
+        MoneySoftBySoftSpeed,
+        MaxCreature,
+        RandomCreatureFromCurrentEpoch,
+        BoosterIncomeX4,
+        BoosterCreaturesDiscount
+    }
+}

@@ -1,0 +1,13 @@
+namespace Clicker
+{
+    public enum UIState
+    {
+        LoadingFirst,
+        Loading,
+        Game,
+        Map,
+        BankSoft,
+        BankHard,
+        Boosters
+    }
+}

@@ -1,0 +1,10 @@
+namespace Clicker
+{
+    public enum UpgradeType
+    {
+        BubbleCreature,
+        BubbleTime,
+        MergeBonus,
+        MoneyBox
+    }
+}
