@@ -37,12 +37,12 @@ namespace UnityEngine
                 {
                     if (value == null) f.SetValue(target, Activator.CreateInstance(type));
                     foreach (var item in ((IList)f.GetValue(target)).Cast<object>().ToList())
-                        if (item != null && !(item is Object) && !item.GetType().IsValueType) Restore(item, owner, path);
+                        if (item != null && !(item is Object) && !item.GetType().IsValueType) Restore(item, Holder(item.GetType(), f.Name, owner), path);
                 }
                 else if (value == null || (value is Object o && !o))
                     f.SetValue(target, Blank(type, f.Name, owner, path));
                 else if (!(value is Object) && !type.IsValueType && type != typeof(string))
-                    Restore(value, owner, path);
+                    Restore(value, Holder(type, f.Name, owner), path);
             }
         }
 
@@ -68,8 +68,19 @@ namespace UnityEngine
                 return asset;
             }
             var plain = Activator.CreateInstance(type, true);
-            Restore(plain, owner, path);
+            Restore(plain, Holder(type, name, owner), path);
             return plain;
+        }
+
+        /// <summary>A [Serializable] class holding references gets a child object of its own for them.</summary>
+        private static GameObject Holder(Type type, string name, GameObject owner)
+        {
+            bool holdsObjects = Engine.SerializedFields(type).Any(f =>
+                typeof(Object).IsAssignableFrom(f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType));
+            if (owner == null || !holdsObjects) return owner;
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            return go;
         }
     }
 }

@@ -1,0 +1,105 @@
+using System.Linq;
+using Xunit;
+
+namespace Clicker.Tests
+{
+    public class MergeTests
+    {
+        private static int[] ids() => GameManager.gameView.creatureViews.Select(c => c.creatureController.creatureId).OrderBy(i => i).ToArray();
+
+        [Fact]
+        public void EqualCreaturesMergeIntoTheNextOneAndPayTheMergeBonus()
+        {
+            var session = Game.Play();
+            Game.Creature(2, 2, 2);
+            Core.Player.PlanetsSave.Upgrade(UpgradeType.MergeBonus);
+            Core.Player.PlanetsSave.CurrentPlanet.mergeProgress = 9;
+            var a = Game.Creature(1, -1, 0);
+            var b = Game.Creature(1, 0.5f, 0);
+            var gems = Core.Player.MoneyHard;
+
+            session.Run($"drag {Game.Spec(a)} {Game.Spec(b)}");
+            session.Frames(40);
+
+            Assert.Equal(new[] { 2, 2 }, ids());
+            Assert.Equal(0, Core.Player.PlanetsSave.CurrentPlanet.mergeProgress);
+            Assert.Equal(gems + 1, Core.Player.MoneyHard);
+        }
+
+        [Fact]
+        public void LastCreatureOfAnEpochMergesIntoTheNextEpochWithItsPopups()
+        {
+            var session = Game.Play();
+            var a = Game.Creature(6, -1, 0);
+            var b = Game.Creature(6, 0.5f, 0);
+
+            session.Run($"drag {Game.Spec(a)} {Game.Spec(b)}");
+            session.Frames(40);
+
+            Assert.Equal(new[] { 7 }, ids());
+            Assert.Contains(2, Core.Player.PlanetsSave.CurrentPlanet.epochs);
+            Assert.True(Core.UI.newCreature.Active);
+            var gems = Core.Player.MoneyHard;
+            session.Run("click UICore/newCreature/okBtn");
+            session.Frames(40);
+            Assert.Equal(gems + 1, Core.Player.MoneyHard);
+            Assert.True(Core.UI.newEpoch.Active);
+            Assert.Equal(2, GameManager.gameView.selectedEpochId);
+            session.Run("click UICore/newEpoch/okBtn");
+            session.Frames(40);
+            Assert.True(Core.UI.rateus.Active);
+        }
+
+        [Fact]
+        public void TwoNextEpochsAskForAChoice()
+        {
+            var session = Game.Play();
+            Core.Player.PlanetsSave.CurrentPlanet.AddEpoch(2);
+            GameManager.gameView.SelectEpoch(2);
+            var a = Game.Creature(10, -1, 0);
+            var b = Game.Creature(10, 0.5f, 0);
+
+            session.Run($"drag {Game.Spec(a)} {Game.Spec(b)}");
+            Assert.True(Core.UI.nextEpochSelection.Active);
+            Assert.Equal("not interactable: UICore/nextEpochSelection/okBtn", session.Run("click UICore/nextEpochSelection/okBtn"));
+            session.Run("click UICore/nextEpochSelection/secondBtn");
+            session.Run("click UICore/nextEpochSelection/okBtn");
+            session.Frames(40);
+
+            Assert.Equal(new[] { 14 }, ids());
+            Assert.Contains(4, Core.Player.PlanetsSave.CurrentPlanet.epochs);
+            Assert.DoesNotContain(3, Core.Player.PlanetsSave.CurrentPlanet.epochs);
+        }
+
+        [Fact]
+        public void MergeIntoAFullEpochShowsNoSpace()
+        {
+            var session = Game.Play();
+            for (int i = 0; i < 16; i++) Game.Creature(8, 2, 2);
+            var a = Game.Creature(6, -1, 0);
+            var b = Game.Creature(6, 0.5f, 0);
+
+            session.Run($"drag {Game.Spec(a)} {Game.Spec(b)}");
+            session.Frames(10);
+
+            Assert.True(Core.UI.noSpace.Active);
+            Assert.Equal(2, ids().Count(i => i == 6));
+            session.Run("click UICore/noSpace/okBtn");
+            session.Frames(10);
+            Assert.Equal(2, GameManager.gameView.selectedEpochId);
+            Assert.False(Core.UI.noSpace.Active);
+        }
+
+        [Fact]
+        public void EpochChainsFollowTheTree()
+        {
+            Game.Start(offline: true, frames: 10);
+
+            Assert.Equal(new[] { 1, 2, 4, 6 }, Core.GameData.Epochs.GetEpochsList(4));
+            Assert.Equal(new[] { 1, 2, 3, 5 }, Core.GameData.Epochs.GetEpochsList(5));
+            Assert.True(Core.GameData.Epochs.GetNextCreature(6, out int next) && next == 7);
+            Assert.False(Core.GameData.Epochs.GetNextCreature(18, out next));
+            Assert.True(Core.GameData.Creatures.Get(17).IsFinalForm && !Core.GameData.Creatures.Get(13).IsFinalForm);
+        }
+    }
+}
