@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class SceneLoader
     {
         /// <summary>Length of a blank serialized array.</summary>
-        public static int ArrayLength = 6;
+        public static int ArrayLength = 10;
         /// <summary>Called for each blank component, so the player can add the engine parts it needs.</summary>
         public static Action<Component> onBlank;
 

@@ -50,12 +50,12 @@ namespace Clicker.Tests
 
             session.Run("click UICore/moneyButtons/collectionBtn");
 
-            Assert.Contains("progressField \"Collection 2/18\"", session.Run("show UICore/collection"));
+            Assert.Contains("progressField \"Collection 2/35\"", session.Run("show UICore/collection"));
             var rows = Core.UI.collection.GetComponentsInChildren<CollectionListItem>().Where(r => r.gameObject.activeSelf).ToList();
             var icons = rows.SelectMany(r => StandInPlayer.Scenes.Get<CollectionSingleItem[]>(r, "innerItems"))
                 .Where(i => i.btn.gameObject.activeSelf && i.iconImage.gameObject.activeSelf).Select(i => i.iconImage).ToList();
             Assert.Equal(2, icons.Count(i => i.overrideSprite == null));
-            Assert.Equal(16, icons.Count(i => i.overrideSprite == Core.GameSettings.Icons.QuestionMark));
+            Assert.Equal(33, icons.Count(i => i.overrideSprite == Core.GameSettings.Icons.QuestionMark));
             Assert.Contains(rows, r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "Caves"));
         }
     }

@@ -56,8 +56,8 @@ namespace Clicker.Tests
             var session = Game.Play();
             Core.Player.PlanetsSave.CurrentPlanet.AddEpoch(2);
             GameManager.gameView.SelectEpoch(2);
-            var a = Game.Creature(10, -1, 0);
-            var b = Game.Creature(10, 0.5f, 0);
+            var a = Game.Creature(15, -1, 0);
+            var b = Game.Creature(15, 0.5f, 0);
 
             session.Run($"drag {Game.Spec(a)} {Game.Spec(b)}");
             Assert.True(Core.UI.nextEpochSelection.Active);
@@ -66,7 +66,7 @@ namespace Clicker.Tests
             session.Run("click UICore/nextEpochSelection/okBtn");
             session.Frames(40);
 
-            Assert.Equal(new[] { 14 }, ids());
+            Assert.Equal(new[] { 25 }, ids());
             Assert.Contains(4, Core.Player.PlanetsSave.CurrentPlanet.epochs);
             Assert.DoesNotContain(3, Core.Player.PlanetsSave.CurrentPlanet.epochs);
         }
@@ -98,8 +98,8 @@ namespace Clicker.Tests
             Assert.Equal(new[] { 1, 2, 4, 6 }, Core.GameData.Epochs.GetEpochsList(4));
             Assert.Equal(new[] { 1, 2, 3, 5 }, Core.GameData.Epochs.GetEpochsList(5));
             Assert.True(Core.GameData.Epochs.GetNextCreature(6, out int next) && next == 7);
-            Assert.False(Core.GameData.Epochs.GetNextCreature(18, out next));
-            Assert.True(Core.GameData.Creatures.Get(17).IsFinalForm && !Core.GameData.Creatures.Get(13).IsFinalForm);
+            Assert.False(Core.GameData.Epochs.GetNextCreature(35, out next));
+            Assert.True(Core.GameData.Creatures.Get(34).IsFinalForm && !Core.GameData.Creatures.Get(24).IsFinalForm);
         }
     }
 }

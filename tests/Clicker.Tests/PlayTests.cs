@@ -77,15 +77,15 @@ namespace Clicker.Tests
             session.Run("tap " + Game.Spec(creature));
 
             var paid = (int)(Core.Player.MoneySoft - before);
-            Assert.Contains(paid, new[] { 50, 100, 150 });
+            Assert.Contains(paid, new[] { 33, 66, 99 });
             Assert.Contains(StandInPlayer.Session.Find("clickBonus").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text.StartsWith("+"));
 
             Core.Boosters.AddBoosterTime(BoosterType.Income, 600);
             session.Frames(31);
-            Assert.Equal("100", GameManager.gameController.MoneySoftSpeed.ToString());
+            Assert.Equal("66", GameManager.gameController.MoneySoftSpeed.ToString());
             before = Core.Player.MoneySoft;
             session.Frames(30);
-            Assert.True(Core.Player.MoneySoft - before >= 100);
+            Assert.True(Core.Player.MoneySoft - before >= 66);
         }
     }
 }
