@@ -106,19 +106,34 @@ namespace StandInPlayer
                 foreach (var g in All(child.gameObject)) yield return g;
         }
 
-        /// <summary>An object by its path from a root (a/b/c) or by its name, #K for the K-th (from 1).</summary>
+        /// <summary>
+        /// An object by its name or the end of its path (a/b/c). NAME#K is the K-th: within a path, among
+        /// the siblings of that name; at the end, among all the active objects found (both from 1).
+        /// </summary>
         public static GameObject Find(string spec, bool activeOnly = true)
         {
+            var segments = spec.Split('/');
             int k = 1;
-            int hash = spec.LastIndexOf('#');
+            int hash = segments[segments.Length - 1].IndexOf('#');
             if (hash > 0)
             {
-                k = int.Parse(spec.Substring(hash + 1));
-                spec = spec.Substring(0, hash);
+                k = int.Parse(segments[segments.Length - 1].Substring(hash + 1));
+                segments[segments.Length - 1] = segments[segments.Length - 1].Substring(0, hash);
             }
-            var found = Engine.Roots.SelectMany(All).Where(g => !activeOnly || g.activeInHierarchy)
-                .Where(g => spec.Contains('/') ? PathOf(g) == spec || PathOf(g).EndsWith("/" + spec) : g.name == spec).ToList();
+            var found = Engine.Roots.SelectMany(All).Where(g => (!activeOnly || g.activeInHierarchy) && Matches(g, segments, segments.Length - 1)).ToList();
             return found.Count >= k ? found[k - 1] : null;
+        }
+
+        private static bool Matches(GameObject go, string[] segments, int i)
+        {
+            var parts = segments[i].Split('#');
+            if (go.name != parts[0]) return false;
+            if (parts.Length > 1)
+            {
+                var siblings = go.transform.parent == null ? Engine.Roots : go.transform.parent.Cast<Transform>().Select(t => t.gameObject);
+                if (siblings.Where(g => g.name == parts[0]).ToList().IndexOf(go) != int.Parse(parts[1]) - 1) return false;
+            }
+            return i == 0 || (go.transform.parent != null && Matches(go.transform.parent.gameObject, segments, i - 1));
         }
 
         public static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
