@@ -5,17 +5,17 @@ using UnityEngine;
 
 public class AppMetrica
 {
-    public static AppMetrica Instance { get; } = new AppMetrica();
+    public static AppMetrica Instance { get; private set; } = new AppMetrica();
     public List<string> Events = new List<string>();
 
     public void SetUserProfileID(string id) => Debug.Log("AppMetrica: profile " + id);
 
     public void ReportEvent(string message, Dictionary<string, object> parameters)
     {
-        Events.Add(message);
         var text = new List<string>();
         foreach (var p in parameters) text.Add(p.Key + "=" + p.Value);
-        Debug.Log("AppMetrica: " + message + " {" + string.Join(", ", text) + "}");
+        Events.Add(message + " {" + string.Join(", ", text) + "}");
+        Debug.Log("AppMetrica: " + Events[Events.Count - 1]);
     }
 }
 
@@ -27,10 +27,10 @@ namespace AppsFlyerSDK
 
         public static void sendEvent(string eventName, Dictionary<string, string> eventValues)
         {
-            Events.Add(eventName);
             var text = new List<string>();
             foreach (var p in eventValues) text.Add(p.Key + "=" + p.Value);
-            Debug.Log("AppsFlyer: " + eventName + " {" + string.Join(", ", text) + "}");
+            Events.Add(eventName + " {" + string.Join(", ", text) + "}");
+            Debug.Log("AppsFlyer: " + Events[Events.Count - 1]);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the AdMob SDK (GoogleMobileAds.Api): loads succeed on a later frame; a shown rewarded
-// ad rewards, then closes, on later frames; banners only record shown or hidden.
+// ad rewards, then closes, on a later frame; banners only record shown or hidden.
 using System;
 using UnityEngine;
 
@@ -46,8 +46,11 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("AdMob: rewarded video shown");
             loaded = false;
-            Engine.Post(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }));
-            Engine.Post(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 2);
+            Engine.Post(() =>
+            {
+                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            });
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): every placement loads at once; a shown ad
-// finishes on a later frame and its result callback gets Finished.
+// finishes on a later frame and its result callback gets Finished (or the Result a test sets).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,6 +14,8 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isInitialized { get; private set; }
+        /// <summary>What a shown ad ends with; a test may set another result.</summary>
+        public static ShowResult Result = ShowResult.Finished;
 
         public static void Initialize(string gameId)
         {
@@ -26,7 +28,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions options)
         {
             Debug.Log("UnityAds.Show " + placementId);
-            Engine.Post(() => options?.resultCallback?.Invoke(ShowResult.Finished));
+            Engine.Post(() => options?.resultCallback?.Invoke(Result));
         }
     }
 }
