@@ -88,6 +88,10 @@ namespace StandInPlayer
                 screen.HideWithBackButton = !(screen is UILoader || screen is UIGame || screen is UIMoneyButtons || screen is UIBank);
             }
 
+            // Settings opens over the collection, and reset over the settings.
+            ui.settings.transform.SetAsLastSibling();
+            ui.reset.transform.SetAsLastSibling();
+
             var upgradeTypes = new[] { UpgradeType.BubbleCreature, UpgradeType.BubbleTime, UpgradeType.MergeBonus, UpgradeType.MoneyBox };
             var upgradeItems = Get<UpgradeItem[]>(ui.upgrades, "items");
             for (int i = 0; i < upgradeItems.Length; i++) Set(upgradeItems[i], "upgradeType", upgradeTypes[i]);
