@@ -101,5 +101,22 @@ namespace Clicker.Tests
             Assert.False(Core.GameData.Epochs.GetNextCreature(35, out next));
             Assert.True(Core.GameData.Creatures.Get(34).IsFinalForm && !Core.GameData.Creatures.Get(24).IsFinalForm);
         }
+    
+        [Fact]
+        public void AfterFiveMergesAnAdOffersToEvolveTheNewCreature()
+        {
+            var session = Game.Play();
+            for (int id = 1; id <= 6; id++) Game.Creature(id, id - 3, -3);
+            for (int i = 0; i < 5; i++) GameManager.gameController.AddCreature(2, new UnityEngine.Vector3(0, 0, 0), false, true);
+            Assert.False(Core.UI.adsEvolve.Active);
+
+            GameManager.gameController.AddCreature(2, new UnityEngine.Vector3(0, 0, 0), false, true);
+            Assert.True(Core.UI.adsEvolve.Active);
+            session.Run("click UICore/adsEvolve/evolveBtn");
+            session.Frames(5);
+
+            Assert.Equal(6, ids().Count(i => i == 2));
+            Assert.Equal(2, ids().Count(i => i == 3));
+        }
     }
 }
