@@ -65,16 +65,14 @@ namespace PlayFab
             Answer(() =>
             {
                 var accounts = Accounts;
-                bool created = false;
                 if (!accounts.ContainsKey(request.AndroidDeviceId))
                 {
                     if (request.CreateAccount != true) throw new InvalidOperationException("Account not found");
                     accounts[request.AndroidDeviceId] = new Account { PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant() };
                     File.WriteAllText(CloudFile, JsonConvert.SerializeObject(accounts));
-                    created = true;
                 }
                 loggedInDevice = request.AndroidDeviceId;
-                return new LoginResult { PlayFabId = accounts[loggedInDevice].PlayFabId, NewlyCreated = created };
+                return new LoginResult { PlayFabId = accounts[loggedInDevice].PlayFabId };
             }, onSuccess, onError);
         }
 
@@ -130,7 +128,6 @@ namespace PlayFab.ClientModels
     public class LoginResult
     {
         public string PlayFabId;
-        public bool NewlyCreated;
     }
 
     public class UserDataRecord

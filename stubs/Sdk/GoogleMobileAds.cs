@@ -7,8 +7,6 @@ namespace GoogleMobileAds.Api
 {
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
     }
 
     public class AdRequest
@@ -48,7 +46,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Post(() =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
 
@@ -43,14 +42,12 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public int sortingOrder;
-        public bool enabled = true;
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Animation : Behaviour
@@ -66,7 +63,6 @@ namespace UnityEngine
     {
         public bool isPlaying;
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Collider2D : Behaviour
@@ -126,18 +122,13 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public float volume = 1f;
-        public bool isPlaying { get; private set; }
         /// <summary>What this source played, in order (the stand-in has no sound output).</summary>
         public List<string> played = new List<string>();
 
         public void Play()
         {
-            isPlaying = true;
             if (clip != null) Record(clip);
         }
-
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { if (c != null) Record(c); }
 
         private void Record(AudioClip c)

@@ -197,9 +197,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        internal static void StopCoroutines(MonoBehaviour owner) { foreach (var co in coroutines.Where(c => c.owner == (object)owner)) co.done = true; }
-
         private static void Resume(Coroutine co)
         {
             if (co.done) return;
@@ -333,7 +330,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var clone = new GameObject(source.name) { active = source.active, tag = source.tag, layer = source.layer, isAsset = false };
+            var clone = new GameObject(source.name) { active = source.active, tag = source.tag };
             map[source] = clone;
             map[source.transform] = clone.transform;
             foreach (var c in source.Live.Where(c => !(c is Transform)))

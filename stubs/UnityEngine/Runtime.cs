@@ -11,7 +11,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsEditor, IPhonePlayer, Android }
 
     public enum SystemLanguage
     {
@@ -55,7 +55,6 @@ namespace UnityEngine
         public static float deltaTime => Step;
         public static float unscaledDeltaTime => Step;
         public static float time { get; private set; }
-        public static int frameCount => Engine.FrameCount;
         internal static void Advance() { time += Step; }
     }
 
@@ -65,7 +64,6 @@ namespace UnityEngine
         public static void Log(object message) => Output.WriteLine(message);
         public static void LogWarning(object message) => Output.WriteLine("Warning: " + message);
         public static void LogError(object message) => Output.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Engine.Report(e);
     }
 
     public static class PlayerPrefs
@@ -94,8 +92,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
         public static void SetString(string key, string value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
     }
 
     public class TextAsset : Object
@@ -163,7 +159,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public struct Touch
     {
