@@ -23,23 +23,18 @@ namespace StandInPlayer
             Engine.Scenes["ResetScene"] = () => new GameObject("ResetProcess").AddComponent<ResetProcess>();
         }
 
-        public static void Set(object target, string field, object value)
+        private static FieldInfo Field(object target, string field)
         {
-            var type = target.GetType();
             FieldInfo f = null;
-            for (; f == null && type != null; type = type.BaseType)
+            for (var type = target.GetType(); f == null && type != null; type = type.BaseType)
                 f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            f.SetValue(target, value);
+            return f;
         }
 
-        public static T Get<T>(object target, string field)
-        {
-            var type = target.GetType();
-            FieldInfo f = null;
-            for (; f == null && type != null; type = type.BaseType)
-                f = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            return (T)f.GetValue(target);
-        }
+        /// <summary>Sets a serialized field, as the saved scene holds its value.</summary>
+        public static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
+
+        public static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
 
         /// <summary>The engine components the scripts fetch with GetComponent, and array sizes.</summary>
         private static void AddEngineParts(Component c)
