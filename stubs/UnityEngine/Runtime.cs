@@ -129,7 +129,7 @@ namespace UnityEngine
             else asset = (Object)Activator.CreateInstance(type, true);
             if (asset != null)
             {
-                asset.name = Path.GetFileName(path);
+                asset.name = asset is TextAsset || asset is ScriptableObject ? Path.GetFileName(path) : path;
                 loaded[key] = asset;
             }
             return asset;

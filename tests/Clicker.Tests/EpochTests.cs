@@ -21,7 +21,7 @@ namespace Clicker.Tests
             Assert.Equal(2, GameManager.gameView.selectedEpochId);
             Assert.False(first.gameObject.activeSelf);
             Assert.All(GameManager.gameView.creatureViews.Where(c => c.creatureController.creatureId == 7), c => Assert.True(c.gameObject.activeSelf));
-            Assert.Equal("2", StandInPlayer.Session.Find("EpochsView/epochBackground").GetComponent<UnityEngine.SpriteRenderer>().sprite.name);
+            Assert.Equal("EpochSprites/2", StandInPlayer.Session.Find("EpochsView/epochBackground").GetComponent<UnityEngine.SpriteRenderer>().sprite.name);
             Assert.Equal("epoch_music_2", StandInPlayer.Session.Find("EpochsView/epochsMusic/source").GetComponent<UnityEngine.AudioSource>().played.Last());
             Assert.False(item.btn.interactable);
         }
