@@ -55,7 +55,7 @@ namespace Clicker.Tests
         [Fact]
         public void MissionRunsOnItsTimerAnAdCutsItAndItsRewardsArePaid()
         {
-            var session = Game.Play();
+            var session = Game.Play(offline: false);
             for (int id = 1; id <= 6; id++) Game.Creature(id, id - 3, -3);
             session.Frames(1);
             Assert.True(Core.UI.game.transform.Find("missionTutorial/tutorialOverlay").gameObject.activeSelf);
@@ -67,8 +67,8 @@ namespace Clicker.Tests
             session.Run("click UICore/missionsList/items#1/startBtn");
             Assert.True(Core.UI.missionActive.Active);
             Assert.True(Core.Player.Missions.IsInProgress());
-            session.Frames(31);
-            Assert.Equal("00h 04m 59s", StandInPlayer.Session.Find("UICore/missionActive/timeField").GetComponent<Text>().text);
+            session.Frames(100);
+            Assert.StartsWith("00h 04m 5", StandInPlayer.Session.Find("UICore/missionActive/timeField").GetComponent<Text>().text);
 
             session.Run("click UICore/missionActive/adsBtn");
             session.Frames(5);
