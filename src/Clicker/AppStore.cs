@@ -69,16 +69,20 @@ namespace Clicker
             }
         }
 
-        public string GetPrice(string platformId)
+        private ProductMetadata metadata(string platformId)
         {
             Product product = IsInitialized ? controller.products.WithID(platformId) : null;
-            return product != null && product.metadata != null ? product.metadata.localizedPriceString : string.Empty;
+            return product != null ? product.metadata : null;
+        }
+
+        public string GetPrice(string platformId)
+        {
+            return metadata(platformId) != null ? metadata(platformId).localizedPriceString : string.Empty;
         }
 
         public decimal GetPriceNumber(string platformId)
         {
-            Product product = IsInitialized ? controller.products.WithID(platformId) : null;
-            return product != null && product.metadata != null ? product.metadata.localizedPrice : 0;
+            return metadata(platformId) != null ? metadata(platformId).localizedPrice : 0;
         }
 
         public void RestorePurchases()

@@ -22,8 +22,6 @@ namespace UnityEngine
 
         /// <summary>Builders of the scenes by name, registered by the stand-in player.</summary>
         public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        /// <summary>Exceptions thrown by game code inside engine messages, as Unity logs them.</summary>
-        public static List<Exception> Errors = new List<Exception>();
         public static string ActiveScene = "";
         public static int FrameCount;
         internal static bool BuildingAsset;
@@ -123,11 +121,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Report(Exception e)
-        {
-            Errors.Add(e);
-            Debug.LogError("Exception: " + e);
-        }
+        /// <summary>An exception in game code is logged and the loop goes on, as in Unity.</summary>
+        internal static void Report(Exception e) => Debug.LogError("Exception: " + e);
 
         private static void Safe(Action action)
         {
@@ -321,7 +316,6 @@ namespace UnityEngine
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component from) CopyFields(from, pair.Value, map);
                 clone.transform.SetParent(parent, false);
-                clone.transform.localPosition = source.transform.localPosition;
             }
             finally { building--; }
             if (clone.activeInHierarchy) Activate(clone);

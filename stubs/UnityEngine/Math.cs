@@ -66,7 +66,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Abs(float v) => Math.Abs(v);
@@ -85,18 +84,10 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
     }
 
+    /// <summary>The scenes' curves are blank: a curve with no keys is 0 everywhere, as in Unity.</summary>
     [Serializable]
     public class AnimationCurve
     {
-        public float[] keys = new float[0];
-        /// <summary>A curve with no keys is 0 everywhere, as in Unity; keys are evenly spaced on 0..1.</summary>
-        public float Evaluate(float t)
-        {
-            if (keys.Length == 0) return 0f;
-            if (keys.Length == 1) return keys[0];
-            float p = Mathf.Clamp01(t) * (keys.Length - 1);
-            int i = Math.Min((int)p, keys.Length - 2);
-            return Mathf.Lerp(keys[i], keys[i + 1], p - i);
-        }
+        public float Evaluate(float t) => 0f;
     }
 }

@@ -26,8 +26,7 @@ namespace UnityEngine.Purchasing
     {
         public string localizedPriceString { get; }
         public decimal localizedPrice { get; }
-        public string isoCurrencyCode { get; }
-        public ProductMetadata(string priceString, decimal price, string currency) { localizedPriceString = priceString; localizedPrice = price; isoCurrencyCode = currency; }
+        public ProductMetadata(string priceString, decimal price) { localizedPriceString = priceString; localizedPrice = price; }
     }
 
     public class Product
@@ -120,7 +119,7 @@ namespace UnityEngine.Purchasing
             var file = Path.Combine(AppContext.BaseDirectory, "Purchasing", "catalog.json");
             var catalog = JsonConvert.DeserializeObject<Catalog>(File.ReadAllText(file));
             var products = builder.products.Select(d => new Product(d,
-                catalog.TryGetValue(d.id, out var price) ? new ProductMetadata("$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture), price, "USD") : null)).ToArray();
+                catalog.TryGetValue(d.id, out var price) ? new ProductMetadata("$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture), price) : null)).ToArray();
             var store = new Store { listener = listener, products = new ProductCollection(products) };
             Engine.Post(() => listener.OnInitialized(store, store));
         }
