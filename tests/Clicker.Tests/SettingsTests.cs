@@ -59,6 +59,7 @@ namespace Clicker.Tests
         [Theory]
         [InlineData("Russian", "Настройки", "socialRu")]
         [InlineData("Italian", "Settings", "socialEn")]
+        [InlineData("German", "Einstellungen", "socialEn")]
         public void LanguageComesFromTheDeviceWithEnglishForTheRest(string language, string title, string social)
         {
             var session = Game.Start(language: language, frames: 90);
