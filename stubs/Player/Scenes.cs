@@ -95,13 +95,22 @@ namespace StandInPlayer
             var missions = Get<MissionListItem[]>(ui.missionsList, "items");
             for (int i = 0; i < missions.Length; i++) Set(missions[i], "missionId", i + 1);
 
-            foreach (var id in StoreProducts) Set(Add<AppStoreButton>(ui.bank, id), "productId", id);
+            // Entries sit inside the objects the screens hide, so hiding a container hides them too.
+            foreach (var (screen, entry, container) in new (Component, string, string)[] { (ui.bank, "vipBtn", "vipObject"),
+                         (ui.settings, "restorePurchases", "restorePurchasesContainer"), (ui.settings, "idField", "idContainer"),
+                         (ui.game, "creaturesBonusTimerField", "creaturesBonusObject"), (ui.game, "bubbleBonusTimerField", "bubbleBonusObject"),
+                         (ui.moneyButtons, "incomeBonusTimerField", "incomeBonusObject"), (ui.map, "missionsTimer", "missionTimerObject"),
+                         (ui.missionActive, "timeField", "timeObject") })
+                Get<Component>(screen, entry).transform.SetParent(Get<GameObject>(screen, container).transform, false);
+
+            foreach (var id in StoreProducts) Set(Add<AppStoreButton>(id == "no_ads" ? Get<GameObject>(ui.bank, "noAdsObject").transform : ui.bank, id), "productId", id);
             Set(Add<AppStoreButton>(ui.vip, "vip"), "productId", "vip");
             Set(Add<AppStoreButton>(ui.starterPackPopup, "starter_pack"), "productId", "starter_pack");
 
             foreach (UIBase popup in new UIBase[] { ui.creatures, ui.upgrades, ui.collection, ui.settings, ui.vip, ui.vipDailyReward,
-                         ui.starterPackPopup, ui.coinsBooster, ui.missionsList, ui.missionEmpty, ui.missionActive, ui.notEnoughHardMoney })
+                         ui.starterPackPopup, ui.coinsBooster, ui.missionsList, ui.missionEmpty, ui.missionActive, ui.notEnoughHardMoney, ui.adsEvolve })
                 Add<CloseButton>(popup, "closeBtn");
+            Get<Button>(ui.adsEvolve, "evolveBtn").gameObject.AddComponent<CloseButton>();
 
             Set(Add<TranslateByKey>(ui.settings, "title"), "key", "settings_title");
             Set(Add<TranslateByKey>(ui.collection, "title"), "key", "collection_title");

@@ -68,7 +68,7 @@ namespace Clicker.Tests
             Assert.True(Core.UI.missionActive.Active);
             Assert.True(Core.Player.Missions.IsInProgress());
             session.Frames(100);
-            Assert.StartsWith("00h 04m 5", StandInPlayer.Session.Find("UICore/missionActive/timeField").GetComponent<Text>().text);
+            Assert.StartsWith("00h 04m 5", StandInPlayer.Session.Find("UICore/missionActive/timeObject/timeField").GetComponent<Text>().text);
 
             session.Run("click UICore/missionActive/adsBtn");
             session.Frames(5);

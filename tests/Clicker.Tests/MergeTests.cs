@@ -114,6 +114,7 @@ namespace Clicker.Tests
             Assert.True(Core.UI.adsEvolve.Active);
             session.Run("click UICore/adsEvolve/evolveBtn");
             session.Frames(5);
+            Assert.False(Core.UI.adsEvolve.Active);
 
             Assert.Equal(6, ids().Count(i => i == 2));
             Assert.Equal(2, ids().Count(i => i == 3));

@@ -42,6 +42,7 @@ namespace Clicker.Tests
             Assert.Contains("MoneySoft", File.ReadAllText(Path.Combine(path, "playfab-cloud.json")));
             Core.UI.settings.Show();
             Assert.Contains("idField \"" + Core.Auth.PlayFabUserId + "\"", session.Run("show UICore/settings"));
+            Assert.Null(Session("restorePurchases"));
 
             session.Run("click UICore/settings/resetBtn");
             session.Run("click UICore/reset/yesBtn");

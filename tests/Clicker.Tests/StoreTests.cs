@@ -35,7 +35,7 @@ namespace Clicker.Tests
             paid("no_ads");
             Assert.Equal(1, Core.Player.NoAds);
             session.Run("click UICore/moneyButtons/hardBtn");
-            Assert.Null(StandInPlayer.Session.Find("UICore/bank/noAdsObject"));
+            Assert.Null(StandInPlayer.Session.Find("no_ads"));
             session.Run("click UICore/bank/btnClose");
 
             Core.UI.vip.Show();
@@ -45,6 +45,8 @@ namespace Clicker.Tests
             session.Frames(10);
             Assert.Equal("160", Core.Player.MoneyHard.ToString());
             Assert.True(Core.UI.vipDailyReward.Active);
+            session.Run("click UICore/moneyButtons/hardBtn");
+            Assert.Null(StandInPlayer.Session.Find("vipBtn"));
             Core.UI.vipDailyReward.Check();
             Assert.Equal("160", Core.Player.MoneyHard.ToString());
 
