@@ -19,6 +19,7 @@ namespace Clicker
         public void SetHandActive(bool active)
         {
             hand.gameObject.SetActive(active);
+            moving &= active;
         }
 
         public void SetCreatureActive(bool active)
@@ -34,7 +35,7 @@ namespace Clicker
 
         public void HandPointToFrom(Vector3 fromWorld, Vector3 toWorld)
         {
-            if (!moving || from != fromWorld || to != toWorld)
+            if (!moving)
             {
                 t = 0;
             }
