@@ -103,7 +103,8 @@ namespace StandInPlayer
                          (ui.missionActive, "timeField", "timeObject") })
                 Get<Component>(screen, entry).transform.SetParent(Get<GameObject>(screen, container).transform, false);
 
-            foreach (var id in StoreProducts) Set(Add<AppStoreButton>(id == "no_ads" ? Get<GameObject>(ui.bank, "noAdsObject").transform : ui.bank, id), "productId", id);
+            foreach (var id in StoreProducts) Set(Add<AppStoreButton>(ui.bank, id), "productId", id);
+            ui.bank.transform.Find("no_ads").SetParent(Get<GameObject>(ui.bank, "noAdsObject").transform, false);
             Set(Add<AppStoreButton>(ui.vip, "vip"), "productId", "vip");
             Set(Add<AppStoreButton>(ui.starterPackPopup, "starter_pack"), "productId", "starter_pack");
 
