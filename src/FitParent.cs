@@ -32,11 +32,11 @@ public class FitParent : MonoBehaviour {
 		float dy = parent.rect.size.y - baseSize.y * min;
 
 		// Example: parent 800x600, base 400x200 gives min 2, dx 0 and dy 200, so the size becomes
-		// 400x400 at scale 2.
+		// 400x300 at scale 2.
 		if(dx > dy) {
-			me.sizeDelta =  baseSize + new Vector2(dx, 0);
+			me.sizeDelta =  baseSize + new Vector2(dx / min, 0);
 		} else {
-			me.sizeDelta = baseSize + new Vector2(0, dy);
+			me.sizeDelta = baseSize + new Vector2(0, dy / min);
 		}
 	}
 

@@ -13,6 +13,10 @@ public class FixCanvasSorting : MonoBehaviour {
 		Player.OnChanged += onPlayerChanged;
 	}
 
+	private void OnDestroy() {
+		Player.OnChanged -= onPlayerChanged;
+	}
+
 	private void OnEnable() {
 		onPlayerChanged();
 	}

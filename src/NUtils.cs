@@ -125,10 +125,10 @@ public class NUtils {
         TimeSpan span = new TimeSpan(0, 0, seconds);
         bool aboveSeconds = false;
 
-        // Hours excludes whole days, so 90000 seconds prints as "1h 0m ".
-        if (span.Hours > 0) {
+        // Hours include whole days, so 90000 seconds prints as "25h 0m ".
+        if (span.TotalHours >= 1) {
             aboveSeconds = true;
-            retVal += string.Format("{0}h", span.Hours);
+            retVal += string.Format("{0}h", (int)span.TotalHours);
         }
 
         retVal += string.Format(" {0}m ", span.Minutes);

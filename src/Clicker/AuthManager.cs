@@ -144,7 +144,7 @@ namespace Clicker
                                 // parse turn into planet ID 0 rather than being dropped, and the
                                 // array replaces the banner's whole list.
                                 var arr = strPlanets.Split(',');
-                                if (arr != null) {
+                                if (arr != null && Core.Banner != null) {
                                     var planets = new int[arr.Length];
                                     for (int i = 0; i < arr.Length; ++i) {
                                         var id = arr[i];

@@ -48,6 +48,7 @@ namespace Clicker
         private static bool authCallbackRecieved;
         private static bool connectedPlayfab;
         private const float authTimeout = 5f;
+        private Coroutine authTimeoutCheck;
         /// <summary>
         /// Makes CheckConnection load the Game scene at most once per Connect.
         /// </summary>
@@ -232,8 +233,9 @@ namespace Clicker
         }
 
         /// <summary>
-        /// Clears the three flags so that a repeated Connect can complete again. The timeout starts
-        /// before authentication, so a hanging login still ends after authTimeout seconds.
+        /// Clears the three flags so that a repeated Connect can complete again, and stops the
+        /// previous timeout so it cannot fail the new login. The timeout starts before
+        /// authentication, so a hanging login still ends after authTimeout seconds.
         /// </summary>
         public void Connect()
         {
@@ -241,7 +243,9 @@ namespace Clicker
             connectedPlayfab = false;
             ConnectionCompleted = false;
 
-            StartCoroutine(timeoutCheck());
+            if (authTimeoutCheck != null)
+                StopCoroutine(authTimeoutCheck);
+            authTimeoutCheck = StartCoroutine(timeoutCheck());
             authPlayfab();
             UI.SetState(UIState.Loading);
         }

@@ -88,6 +88,7 @@ namespace Clicker
             {
                 sr.sprite = Core.GameSettings.Icons.CreatureBoxIcon;
             }
+            updateCollider();
         }
 
         public void SetLevel(int level)

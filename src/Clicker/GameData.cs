@@ -161,7 +161,7 @@ namespace Clicker
                     for (int i = 0; i < epochsByLevel[epoch.epochLevel - 1].Count; i++)
                     {
                         EpochData epoch2 = epochsByLevel[epoch.epochLevel - 1][i];
-                        if (epoch2.nextEpochs.Contains(epoch.id) == true)
+                        if (epoch2.nextEpochs != null && epoch2.nextEpochs.Contains(epoch.id) == true)
                         {
                             epoch.PrevEpochId = epoch2.id;
                             break;

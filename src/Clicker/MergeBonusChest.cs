@@ -12,6 +12,11 @@ namespace Clicker
             Core.Player.OnChanged += onPlayerChanged;
         }
 
+        private void OnDestroy()
+        {
+            Core.Player.OnChanged -= onPlayerChanged;
+        }
+
         void onPlayerChanged()
         {
             if (!Core.Player.Initialized)

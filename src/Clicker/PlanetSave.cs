@@ -176,7 +176,7 @@ namespace Clicker
                 BigInt numerator2 = BigInt.Pow((int)receiver, (uint)purchases);
                 BigInt denominator2 = BigInt.Pow(100, (uint)purchases);
                 
-                price.priceValue = basicPrice * planet.pricesFactorSoft * (numerator1 / denominator1) * (numerator2 /denominator2);
+                price.priceValue = basicPrice * planet.pricesFactorSoft * numerator1 * numerator2 / (denominator1 * denominator2);
                 
                 if (Core.Boosters.IsCreaturesDiscountActive)
                 {

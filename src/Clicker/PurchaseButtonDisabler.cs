@@ -28,7 +28,7 @@ namespace Clicker
             if (!Core.Player.Initialized) return;
             if (targetPrice == null) return;
 
-            btn.interactable = true;
+            btn.interactable = Core.Player.EnoughMoney(targetPrice);
         }
 
         public void SetPrice(Price price)

@@ -59,6 +59,7 @@ namespace Clicker {
 
 						if(totalMoney > 0) {
 							totalRewardField.text = NUtils.FormatMoney(totalMoney);
+							takeX2Btn.interactable = true;
 							this.Show();
 						}
 					}

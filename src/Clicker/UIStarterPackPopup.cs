@@ -30,8 +30,8 @@ namespace Clicker
             {
                 base.Show();
                 gameObject.SetActive(true);
-                SendAnalyticEvent("show");
                 updateTime();
+                SendAnalyticEvent("show");
             }
         }
 

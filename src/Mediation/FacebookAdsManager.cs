@@ -29,6 +29,7 @@ namespace Mediation
         /// loaded unit that has not yet been shown.
         /// </summary>
         private bool isSimpleLoaded;
+        private bool isSimpleLoading;
         /// <summary>
         /// Lets the activity-destroyed callback tell a normal close apart from the ad activity
         /// going away without one; reset on each successful load.
@@ -37,6 +38,7 @@ namespace Mediation
 
         private RewardedVideoAd rewardedVideoAd;
         private bool isRewardedLoaded;
+        private bool isRewardedLoading;
         private bool didRewardedClose;
         /// <summary>
         /// Placement and object id of the most recent show request, shared by both ad types;
@@ -64,10 +66,15 @@ namespace Mediation
         /// <summary>
         /// Always builds a new unit instead of reloading the existing one, because a unit cannot be
         /// reused after it is shown; IsVideoReady, ShowRewarded and the close callback all come
-        /// back here.
+        /// back here. While a unit is still loading it is kept, so no second unit is built.
         /// </summary>
         public void LoadRewardedVideo()
         {
+            if (isRewardedLoading)
+            {
+                return;
+            }
+            isRewardedLoading = true;
             // Create the rewarded video unit with the placement ID (generate your own on the Facebook app settings).
             // Use different ID for each ad placement in your game.
             rewardedVideoAd = new RewardedVideoAd("YOUR_FACEBOOK_REWARDED_PLACEMENT_ID");
@@ -79,6 +86,7 @@ namespace Mediation
             rewardedVideoAd.RewardedVideoAdDidLoad = (delegate() {
                 Debug.Log("RewardedVideo ad loaded.");
                 isRewardedLoaded = true;
+                isRewardedLoading = false;
                 // Reset so the close and activity-destroyed events are judged against this newly
                 // loaded unit.
                 didRewardedClose = false;
@@ -87,6 +95,7 @@ namespace Mediation
             rewardedVideoAd.RewardedVideoAdDidFailWithError = (delegate(string error) {
                 // A failed load leaves isRewardedLoaded false, so the next IsVideoReady call for a
                 // rewarded placement starts another load.
+                isRewardedLoading = false;
                 Debug.Log("RewardedVideo ad failed to load with error: " + error);
             });
 
@@ -145,6 +154,11 @@ namespace Mediation
 
         public void LoadInterstitial()
         {
+            if (isSimpleLoading)
+            {
+                return;
+            }
+            isSimpleLoading = true;
             // Create the interstitial unit with the placement ID (generate your own on the Facebook app settings).
             // Use different ID for each ad placement in your game.
             interstitialAd = new InterstitialAd("YOUR_FACEBOOK_INTERSTITIAL_PLACEMENT_ID");
@@ -156,10 +170,12 @@ namespace Mediation
             interstitialAd.InterstitialAdDidLoad = (delegate() {
                 Debug.Log("Interstitial ad loaded.");
                 isSimpleLoaded = true;
+                isSimpleLoading = false;
                 didSimpleClosed = false;
             });
 
             interstitialAd.InterstitialAdDidFailWithError = (delegate(string error) {
+                isSimpleLoading = false;
                 Debug.Log("Interstitial ad failed to load with error: " + error);
             });
 
@@ -201,9 +217,9 @@ namespace Mediation
 
         /// <summary>
         /// The interstitial serves only the periodic placement, and every other placement is
-        /// answered from the rewarded unit. A false result also starts a fresh load, so the caller
-        /// can ask again later. For example, asking for a rewarded placement before its first load
-        /// callback returns false and creates a new rewarded unit.
+        /// answered from the rewarded unit. A false result also starts a fresh load unless one is
+        /// under way, so the caller can ask again later. For example, asking for a rewarded
+        /// placement before its first load callback returns false and keeps the loading unit.
         /// </summary>
         public bool IsVideoReady(AdsPlacement placement)
         {
@@ -258,8 +274,8 @@ namespace Mediation
                 {
                     interstitialAd.Show();
                     isSimpleLoaded = false; // Because IMPORTANT: You must dispose object and create a new one. You can't reuse them
+                    AppsFlyer.TrackAdWatched(AdsNetwork.facebook);
                 }
-                AppsFlyer.TrackAdWatched(AdsNetwork.facebook);
             }
             else
             {

@@ -97,6 +97,11 @@ namespace Clicker.Tests
             session.Frames(3);
             Assert.InRange((int)(Core.Player.MoneySoft - money), 43200, 43230);
             Assert.False(Core.UI.moneyBox.Active);
+
+            Core.Player.Timers.lastActionTime = DateTime.UtcNow.AddHours(-2).Ticks;
+            Core.UI.moneyBox.Check();
+            Assert.True(Core.UI.moneyBox.Active);
+            Assert.True(StandInPlayer.Session.Find("UICore/moneyBox/takeX2Btn").GetComponent<Button>().interactable);
         }
     }
 }

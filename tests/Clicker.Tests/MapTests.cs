@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,8 +12,12 @@ namespace Clicker.Tests
         {
             var session = Game.Play();
             for (int id = 1; id <= 6; id++) Game.Creature(id, id - 3, -3);
+            ((RectTransform)Core.UI.map.transform).sizeDelta = new Vector2(800, 600);
+            var content = (RectTransform)Core.UI.map.transform.Find("content");
+            content.sizeDelta = new Vector2(400, 200);
             session.Run("click UICore/game/mapBtn");
             Assert.Equal(UIState.Map, Core.UI.state);
+            Assert.Equal((2f, 400f, 300f), (content.localScale.x, content.sizeDelta.x, content.sizeDelta.y));
             Assert.Contains("priceField \"100K\"", session.Run("show UICore/map/planetItems#2"));
 
             session.Run("click UICore/map/planetItems#2/btn");

@@ -100,6 +100,11 @@ namespace Clicker.Tests
             Assert.True(Core.GameData.Epochs.GetNextCreature(6, out int next) && next == 7);
             Assert.False(Core.GameData.Epochs.GetNextCreature(35, out next));
             Assert.True(Core.GameData.Creatures.Get(34).IsFinalForm && !Core.GameData.Creatures.Get(24).IsFinalForm);
+
+            var finalBeforeTheLastLevel = Newtonsoft.Json.JsonConvert.DeserializeObject<EpochsData>(
+                "{'epochs':[{'id':1,'epochLevel':1,'creatures':[1]},{'id':2,'epochLevel':1,'creatures':[2],'nextEpochs':[3]},{'id':3,'epochLevel':2,'creatures':[3]}]}");
+            finalBeforeTheLastLevel.Init();
+            Assert.Equal(2, finalBeforeTheLastLevel.GetById(3).PrevEpochId);
         }
     
         [Fact]

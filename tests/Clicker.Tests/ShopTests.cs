@@ -23,12 +23,12 @@ namespace Clicker.Tests
             Assert.True(Core.UI.creatures.Active);
             Assert.Equal(new[] { 1 }, Core.UI.creatures.GetComponentsInChildren<CreaturesBankItem>().Select(i => i.creatureData.id));
             var first = Core.Player.PlanetsSave.CurrentPlanet.GetCreatureSoftPriceWithMultiplayer(1).priceValue;
-            Assert.Equal("20", first.ToString());
+            Assert.Equal("25", first.ToString());
             for (int i = 0; i < 5; i++) session.Run("click " + Game.Spec(button(item(1), "softBtn")));
 
             Assert.Equal(5, Core.Player.PlanetsSave.CurrentPlanet.GetCreaturePurchasesSoft(1));
-            Assert.Equal("900", Core.Player.MoneySoft.ToString());
-            Assert.Equal("40", Core.Player.PlanetsSave.CurrentPlanet.GetCreatureSoftPriceWithMultiplayer(1).priceValue.ToString());
+            Assert.Equal("833", Core.Player.MoneySoft.ToString());
+            Assert.Equal("50", Core.Player.PlanetsSave.CurrentPlanet.GetCreatureSoftPriceWithMultiplayer(1).priceValue.ToString());
             Assert.Equal(5, GameManager.gameView.creatureViews.Count(c => c.inBox));
         }
 
@@ -38,6 +38,7 @@ namespace Clicker.Tests
             var session = Game.Play();
             for (int id = 1; id <= 3; id++) Game.Creature(id, id - 2, -3);
             session.Run("click UICore/game/creaturesBtn");
+            Assert.False(StandInPlayer.Scenes.Get<PurchaseButtonDisabler>(item(1), "buttonDisabler").GetComponent<Button>().interactable);
 
             session.Run("click " + Game.Spec(button(item(1), "hardBtn")));
             Assert.True(Core.UI.notEnoughHardMoney.Active);
@@ -66,7 +67,7 @@ namespace Clicker.Tests
 
             Core.Boosters.AddBoosterTime(BoosterType.CreaturesDiscount, 600);
             session.Frames(31);
-            Assert.Equal("15", planet.GetCreatureSoftPriceWithMultiplayer(1).priceValue.ToString());
+            Assert.Equal("18", planet.GetCreatureSoftPriceWithMultiplayer(1).priceValue.ToString());
             Assert.Equal("3", planet.GetCreatureHardPriceWithMultiplayer(1).priceValue.ToString());
 
             session.Run("click UICore/game/creaturesBtn");
