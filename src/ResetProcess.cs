@@ -54,7 +54,7 @@ public class ResetProcess : MonoBehaviour {
 		Player.CallOnChanged();
 
 		yield return new WaitForSeconds(1);
-		SceneManager.LoadScene("Game");
+		SceneManager.LoadScene(ScenesLoader.Game);
 		UI.SetState(UIState.Game);
 	}
 

@@ -18,7 +18,7 @@ public class SpriteResizer : MonoBehaviour {
         }
 
         // Resetting first leaves z at 1, since only x and y are set afterwards.
-        transform.localScale = new Vector3(1, 1, 1);
+        transform.localScale = Vector3.one;
 
         float width, height;
 

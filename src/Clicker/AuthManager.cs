@@ -209,36 +209,36 @@ namespace Clicker
             // missing Version counts as 0, so cloud data without it never overwrites a
             // non-negative local version.
             var resultVersion = 0L;
-            if (result.Data.ContainsKey("Version"))
-                resultVersion = Int64.Parse(result.Data["Version"].Value);
+            if (result.Data.ContainsKey(PlayerData.VERSION))
+                resultVersion = Int64.Parse(result.Data[PlayerData.VERSION].Value);
             var localVersion = player.Version;
             
             // Each key is optional, and a missing key keeps its local value, so a partial cloud
             // save mixes with local fields. int.Parse, Int64.Parse and BigInt.Parse throw on
             // malformed text.
             if (localVersion < resultVersion) {
-                if (result.Data.ContainsKey("StarterPack"))
-                    player.StarterPack = int.Parse(result.Data["StarterPack"].Value);
-                if (result.Data.ContainsKey("GlobalVersion"))
-                    player.GlobalVersion = int.Parse(result.Data["GlobalVersion"].Value);
-                if (result.Data.ContainsKey("MoneySoft"))
-                    player.MoneySoft = BigInt.Parse(result.Data["MoneySoft"].Value);
-                if (result.Data.ContainsKey("MoneyHard"))
-                    player.MoneyHard = BigInt.Parse(result.Data["MoneyHard"].Value);
-                if (result.Data.ContainsKey("NoAds"))
-                    player.NoAds = int.Parse(result.Data["NoAds"].Value);
-                if (result.Data.ContainsKey("Timers"))
-                    player.Timers = JsonUtility.FromJson<PlayerTimers>(result.Data["Timers"].Value);
-                if (result.Data.ContainsKey("Missions"))
-                    player.Missions = JsonUtility.FromJson<MissionsSave>(result.Data["Missions"].Value);
-                if (result.Data.ContainsKey("PlanetsSave"))
-                    player.PlanetsSave = JsonUtility.FromJson<PlanetsSave>(result.Data["PlanetsSave"].Value);
+                if (result.Data.ContainsKey(PlayerData.STARTER_PACK))
+                    player.StarterPack = int.Parse(result.Data[PlayerData.STARTER_PACK].Value);
+                if (result.Data.ContainsKey(PlayerData.GLOBAL_VERSION))
+                    player.GlobalVersion = int.Parse(result.Data[PlayerData.GLOBAL_VERSION].Value);
+                if (result.Data.ContainsKey(PlayerData.MONEYSOFT))
+                    player.MoneySoft = BigInt.Parse(result.Data[PlayerData.MONEYSOFT].Value);
+                if (result.Data.ContainsKey(PlayerData.MONEYHARD))
+                    player.MoneyHard = BigInt.Parse(result.Data[PlayerData.MONEYHARD].Value);
+                if (result.Data.ContainsKey(PlayerData.NO_ADS))
+                    player.NoAds = int.Parse(result.Data[PlayerData.NO_ADS].Value);
+                if (result.Data.ContainsKey(PlayerData.TIMERS))
+                    player.Timers = JsonUtility.FromJson<PlayerTimers>(result.Data[PlayerData.TIMERS].Value);
+                if (result.Data.ContainsKey(PlayerData.MISSIONS))
+                    player.Missions = JsonUtility.FromJson<MissionsSave>(result.Data[PlayerData.MISSIONS].Value);
+                if (result.Data.ContainsKey(PlayerData.PLANETS_SAVE))
+                    player.PlanetsSave = JsonUtility.FromJson<PlanetsSave>(result.Data[PlayerData.PLANETS_SAVE].Value);
                 player.DefaultData = false;
             }
             
             // A save whose GlobalVersion is below 76, from the cloud or from the device, is reset
             // to the default start. LoadLocal runs the same check.
-            if (player.GlobalVersion < 76) {
+            if (player.GlobalVersion < PlayerData.GLOBAL_VERSION_VALUE) {
                 player.DefaultStart();
             }
             
@@ -282,7 +282,7 @@ namespace Clicker
                 if (File.Exists(path)) {
                     var data = File.ReadAllText(path);
                     var playerData = JsonConvert.DeserializeObject<PlayerData>(data);
-                    if (playerData.GlobalVersion < 76) {
+                    if (playerData.GlobalVersion < PlayerData.GLOBAL_VERSION_VALUE) {
                         playerData.DefaultStart();
                     }
                     Core.Player.CopyPlayerFrom(playerData);

@@ -69,7 +69,7 @@ namespace Clicker
         /// </summary>
         void Awake() {
             initFirst();
-            Loader.LoadScene("Preload", onPreloadSceneLoaded);
+            Loader.LoadScene(ScenesLoader.Preload, onPreloadSceneLoaded);
             ///  для ускорения физики 
             Physics.autoSyncTransforms = false;
         }
@@ -310,7 +310,7 @@ namespace Clicker
             if (Connected || !check) {
                 ConnectionCompleted = true;
                 UI.loader.SetComplete();
-                Loader.LoadScene("Game", Instance.onGameSceneLoaded);
+                Loader.LoadScene(ScenesLoader.Game, Instance.onGameSceneLoaded);
             }
         }
 
@@ -335,7 +335,7 @@ namespace Clicker
         public static void LoadGameScene(OnSceneLoaded callback = null)
         {
             UI.SetState(UIState.Loading);
-            Loader.LoadScene("Game", () => {
+            Loader.LoadScene(ScenesLoader.Game, () => {
                 Instance.onGameSceneLoaded();
                 if (callback != null)
                     callback();

@@ -75,7 +75,7 @@ namespace Clicker
 		
 		void Update () 
 		{
-		    if (SceneManager.GetActiveScene().name != "Game")
+		    if (SceneManager.GetActiveScene().name != ScenesLoader.Game)
 		    {
 		        return;
 		    }
