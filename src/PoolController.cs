@@ -37,7 +37,7 @@ public class PoolController : MonoBehaviour {
 
 		// This only tops the pool up to objectsNumber, so a lower count never removes copies.
 		while(instanses.Count < objectsNumber) {
-			GameObject n = Instantiate(template, transform) as GameObject;
+			GameObject n = Instantiate(template, transform);
 			n.SetActive(false);
 			n.name = template.name;
 			instanses.Add(n);

@@ -350,8 +350,7 @@ namespace Clicker
         {        
             var obj = new GameObject(typeof(T).Name);
             obj.transform.SetParent(Instance.transform);
-            var result = obj.AddComponent<T>();
-            return result;
+            return obj.AddComponent<T>();
         }
 
         /// <summary>

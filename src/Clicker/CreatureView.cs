@@ -194,10 +194,7 @@ namespace Clicker
                 touch = Input.GetTouch(i);
                 if (touch.fingerId == touchId)
                 {
-                    touch = Input.GetTouch(i);
-
-                    var vec2 = touch.position;
-                    clickPosition = Camera.main.ScreenToWorldPoint(vec2);
+                    clickPosition = Camera.main.ScreenToWorldPoint(touch.position);
                     break;
                 }
             }

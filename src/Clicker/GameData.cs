@@ -41,8 +41,7 @@ namespace Clicker
         private T loadJsonData<T>(string path)
         {
             TextAsset textAsset = Resources.Load<TextAsset>(path);
-            T data = JsonConvert.DeserializeObject<T>(textAsset.text);
-            return data;
+            return JsonConvert.DeserializeObject<T>(textAsset.text);
         }
 
 

@@ -39,7 +39,7 @@ namespace Clicker
             var mergeBonusData = Core.GameData.Upgrades.UpgradeByType(UpgradeType.MergeBonus);
             int maxMergeCount = mergeBonusData.TotalValue(upgradeProgress.upgradeIndex);
             int mergeCount = Core.Player.PlanetsSave.CurrentPlanet.GetMergeProgress();
-            progressImage.anchorMax = new Vector2((float)mergeCount / (float)maxMergeCount, 1);
+            progressImage.anchorMax = new Vector2((float)mergeCount / maxMergeCount, 1);
             progressImage.offsetMax = Vector2.zero;
         }
     }

@@ -36,8 +36,8 @@ namespace Clicker
 
             TimeSpan time = new TimeSpan(0, 0, missionData.durationSeconds);
             int hours = (int)time.TotalHours;
-            int minutes = (int)time.Minutes;
-            int seconds = (int)time.Seconds;
+            int minutes = time.Minutes;
+            int seconds = time.Seconds;
 
             timeField.text = $"{StringsCache.GetNumberWithZero(hours)}h {StringsCache.GetNumberWithZero(minutes)}m {StringsCache.GetNumberWithZero(seconds)}s";
 
