@@ -159,10 +159,10 @@ namespace Clicker
                 {
                     for (int i = 0; i < epochsByLevel[epoch.epochLevel - 1].Count; i++)
                     {
-                        EpochData epoch2 = epochsByLevel[epoch.epochLevel - 1][i];
-                        if (epoch2.nextEpochs != null && epoch2.nextEpochs.Contains(epoch.id) == true)
+                        EpochData prevEpoch = epochsByLevel[epoch.epochLevel - 1][i];
+                        if (prevEpoch.nextEpochs != null && prevEpoch.nextEpochs.Contains(epoch.id) == true)
                         {
-                            epoch.PrevEpochId = epoch2.id;
+                            epoch.PrevEpochId = prevEpoch.id;
                             break;
                         }
                     }

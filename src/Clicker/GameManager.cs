@@ -406,27 +406,27 @@ namespace Clicker
 
         public static Vector3 GetRandomPointInCameraView()
         {
-            float s = Camera.main.orthographicSize * 2;
-            float s2 = s / Screen.height * Screen.width;
+            float viewHeight = Camera.main.orthographicSize * 2;
+            float viewWidth = viewHeight / Screen.height * Screen.width;
             float x = 0;
-            float y = UnityEngine.Random.Range(-s / 4, s / 3.25f);
+            float y = UnityEngine.Random.Range(-viewHeight / 4, viewHeight / 3.25f);
             if (y < 0)
             {
-                x = UnityEngine.Random.Range(-s2 / 2.5f, s2 / 2.5f);
+                x = UnityEngine.Random.Range(-viewWidth / 2.5f, viewWidth / 2.5f);
             }
             else
             {
-                x = UnityEngine.Random.Range(-s2 / 4.75f, s2 / 4.75f);
+                x = UnityEngine.Random.Range(-viewWidth / 4.75f, viewWidth / 4.75f);
             }
             return new Vector3(x, y, 0);
         }
 
         public static bool IsInCameraView(Vector3 point)
         {
-            float s = Camera.main.orthographicSize * 2;
-            float s2 = s / Screen.height * Screen.width;
-            Vector2 xRange = new Vector2(-s2 / 2.5f, s2 / 3f);
-            Vector2 yRange = new Vector2(-s / 3.5f, s / 3f);
+            float viewHeight = Camera.main.orthographicSize * 2;
+            float viewWidth = viewHeight / Screen.height * Screen.width;
+            Vector2 xRange = new Vector2(-viewWidth / 2.5f, viewWidth / 3f);
+            Vector2 yRange = new Vector2(-viewHeight / 3.5f, viewHeight / 3f);
 
             return point.x >= xRange.x && point.x <= xRange.y &&
                    point.y >= yRange.x && point.y <= yRange.y;

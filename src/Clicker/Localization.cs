@@ -283,9 +283,9 @@ namespace Clicker
     	    // makes Dictionary.Add throw, which stops the load.
     	    var rows = text.Split('\n');
 
-            for (int i2 = 1; i2 < rows.Length; i2++) {
-    			rows[i2] = rows[i2].Replace("<newline>", "\n");
-    			var row = rows[i2].Trim().Split('\t');
+            for (int rowIndex = 1; rowIndex < rows.Length; rowIndex++) {
+    			rows[rowIndex] = rows[rowIndex].Replace("<newline>", "\n");
+    			var row = rows[rowIndex].Trim().Split('\t');
 
     			if (row.Length == 0) continue; //empty row
     			var key = row[0];

@@ -49,10 +49,10 @@ namespace Clicker
                     index = 0;
                     if (epochNames.Count > 1)
                     {
-                        var item2 = Instantiate(listItemTemplate);
-                        item2.transform.SetParent(listItemTemplate.transform.parent);
-                        item2.transform.localScale = Vector3.one;
-                        items.Add(item2);
+                        var epochNameItem = Instantiate(listItemTemplate);
+                        epochNameItem.transform.SetParent(listItemTemplate.transform.parent);
+                        epochNameItem.transform.localScale = Vector3.one;
+                        items.Add(epochNameItem);
 
                         if (epochData.Count != prevCount)
                         {
@@ -63,7 +63,7 @@ namespace Clicker
                             item.InitEmpty();
                             item.gameObject.SetActive(false);
                         }
-                        item2.SetEpochName(epochNames.ToArray());
+                        epochNameItem.SetEpochName(epochNames.ToArray());
                         i++;
                     }
                     else

@@ -64,16 +64,16 @@ namespace Clicker
         {
             selection = 0;
             onEpochSelected = callback;
-            bool state = Core.Player.IsEpochLocked(e1.id),
-                 state1 = Core.Player.IsEpochLocked(e2.id);
+            bool firstLocked = Core.Player.IsEpochLocked(e1.id),
+                 secondLocked = Core.Player.IsEpochLocked(e2.id);
             epoch1Field.text = Core.Localizator.Get(e1.epochName);
             epoch2Field.text = Core.Localizator.Get(e2.epochName);
             firstChosen.gameObject.SetActive(false);
             secondChosen.gameObject.SetActive(false);
             firstIcon.sprite = Core.GameData.Creatures.Get(e1.creatures[0]).CreatureSprite;
             secondIcon.sprite = Core.GameData.Creatures.Get(e2.creatures[0]).CreatureSprite;
-            firstBtn.interactable = !state || state1;
-            secondBtn.interactable = !state1 || state;
+            firstBtn.interactable = !firstLocked || secondLocked;
+            secondBtn.interactable = !secondLocked || firstLocked;
             okBtn.interactable = false;
             Show();
         }
