@@ -59,7 +59,7 @@ namespace Clicker
 
             UpdateCurrentPlanet();
 
-            tutorialState = Core.Player.DefaultData ? 1 : 0;
+            tutorialState = Core.Player.DefaultData ? 1 : TutorialState.Complete;
         }
 
         public static void callOnEpochSelected()
@@ -119,7 +119,7 @@ namespace Clicker
         {
             updateInput();
             updateGame();
-            if(tutorialState == 0)
+            if(tutorialState == TutorialState.Complete)
             {
                 updateBubbles();
             }
@@ -297,7 +297,7 @@ namespace Clicker
                     break;
                 case 1600:
                     spawnBubble();
-                    tutorialState = 0;
+                    tutorialState = TutorialState.Complete;
                     Core.WaitBefore(5, () =>
                     {
                         if (Core.Store.IsInitialized)
